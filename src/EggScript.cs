@@ -1,0 +1,13 @@
+using UnityEngine;
+
+/// <summary>
+/// Has no behavior.
+/// </summary>
+public class EggScript : MonoBehaviour
+{
+	// Update is called once per frame
+	void Update ()
+	    {
+	
+	    }
+}
