@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections.Generic;
 
 
 public static class ArrayExtensions
@@ -9,6 +10,14 @@ public static class ArrayExtensions
     public static T RandomItem<T>(this T[] array)
     {
         return array[Random.Range(0, array.Length)];
+    }
+
+    /// <summary>
+    /// Any item of the list, or the default value when it is empty.
+    /// </summary>
+    public static T RandomItem<T>(this List<T> list)
+    {
+        return list.Count == 0 ? default(T) : list[Random.Range(0, list.Count)];
     }
 
     public static T[] RandomArray<T>(this T[] array, int count)

@@ -1,0 +1,62 @@
+using UnityEngine;
+
+/// <summary>
+/// Switches the animal between its ground move ability and its fly move ability.
+/// </summary>
+public class FlyLandToggle : PassiveAbility
+{
+    public bool isFlying;
+    public MoveAbility groundMoveAbility;
+    public FlyMoveAbility flyMoveAbility;
+
+    public bool isGrounded
+    {
+        get
+        {
+            return !isFlying;
+        }
+    }
+
+    protected override void Start()
+    {
+        base.Start();
+        if (flyMoveAbility == null)
+            flyMoveAbility = GetAbility<FlyMoveAbility>();
+        if (groundMoveAbility == null)
+            groundMoveAbility = animal.abilities.Find(a => a is MoveAbility && a != flyMoveAbility) as MoveAbility;
+        Switch(isFlying);
+    }
+
+    public void FlyOn()
+    {
+        Switch(true);
+    }
+
+    public void FlyOff()
+    {
+        Switch(false);
+        FlyAbility flyAbility = GetAbility<FlyAbility>();
+        if (flyAbility != null)
+            flyAbility.HewstonWeAreLanded();
+    }
+
+    void Switch(bool fly)
+    {
+        isFlying = fly;
+        animal.rb.useGravity = !fly;
+        animal.animator.SetBool("fly", fly);
+        flyMoveAbility.SetFlyMode(fly);
+        if (fly)
+        {
+            if (groundMoveAbility != null)
+                groundMoveAbility.AddDeactivator(this);
+            flyMoveAbility.RemoveDeactivator(this);
+        }
+        else
+        {
+            flyMoveAbility.AddDeactivator(this);
+            if (groundMoveAbility != null)
+                groundMoveAbility.RemoveDeactivator(this);
+        }
+    }
+}

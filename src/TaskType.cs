@@ -1,0 +1,8 @@
+public enum TaskType
+{
+    None,
+    Eat,
+    KillPeacefulAnimal,
+    KillPredator,
+    KillBoss
+}
