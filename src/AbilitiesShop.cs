@@ -160,6 +160,21 @@ public class AbilitiesShop : MonoBehaviour {
 		UpdateScreen();
 	}
 
+	/// <summary>
+	/// Buys an ability for the selected skin; without enough money nothing changes.
+	/// </summary>
+	public void Buy(int index)
+	{
+		BuyableAbility buyable = buyableAbilities[index];
+		if (!buyable.bought && LANRIDOR.GameManager.Instance.Buy(buyable.price))
+		{
+			buyable.bought = true;
+			buyable.ability.RemoveDeactivator(this);
+			SavePlayerPrefs();
+			LANRIDORFlurry.Instance.pSetEventKeyVal("Buy Item", buyable.ability.GetType().Name);
+		}
+	}
+
 	void Update()
 	{
 		UpdateScreen();
