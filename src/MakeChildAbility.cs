@@ -19,6 +19,7 @@ public class MakeChildAbility : ActiveAbility
         base.Act();
         GameObject child = Instantiate(childPrefab, animal.transform.position - animal.transform.forward, animal.transform.rotation);
         ChildAbility childAbility = child.GetComponent<Animal>().GetAbility<ChildAbility>();
+        childAbility.ForceStart();
         childAbility.SetAlly(animal);
         GetAllysAbility getAllys = GetAbility<GetAllysAbility>();
         getAllys.allies.Add(childAbility);

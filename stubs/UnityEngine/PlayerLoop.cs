@@ -102,6 +102,7 @@ namespace UnityEngine
 
         internal static void Destroy(Object o)
         {
+            if (!o) return;
             if (o is Component c && !c.gameObject.inScene || o is GameObject g && !g.inScene || !(o is Component || o is GameObject))
                 o.destroyed = true;
             else if (!toDestroy.Contains(o)) toDestroy.Add(o);
