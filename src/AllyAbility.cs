@@ -195,7 +195,7 @@ public class AllyAbility : PassiveAbility
 		peacefulAbility.AddDeactivator(this);
 		isAlly = true;
 		ally = animal;
-		animal.side = Animal.Side.Ally;
+		this.animal.side = Animal.Side.Ally;
 		pathFindAbility.target = ally.transform;
 		triggerCollider.itemCheckers.Add(this);
 	}
