@@ -1,0 +1,179 @@
+using UnityEngine;
+using Xunit;
+
+public class MissionTests : SceneTest
+{
+    [Fact]
+    public void SavedProgressResumesAndKillsAdvanceTheTask()
+    {
+        PlayerPrefs.SetInt("Mission_Mission_progress", 1);
+        Load();
+        Assert.Equal("Kill 1 peaceful animals", scene.missionManager.taskNameText.text);
+        Assert.Equal("0/1", scene.missionManager.taskProgressText.text);
+        Spawn(scene.beetlePrefab).GetAbility<Health>().ApplyDamage(999, true);
+        Assert.Equal(2, scene.mission.currentTask);
+        Assert.Equal(2, PlayerPrefs.GetInt("Mission_Mission_progress"));
+        Assert.Equal(50, scene.gameManager.crystals);
+    }
+
+    [Fact]
+    public void TasksAreGeneratedPastTheEndOfTheList()
+    {
+        Load();
+        scene.mission.NextTask();
+        scene.mission.NextTask();
+        scene.mission.NextTask();
+        Assert.Equal(4, scene.mission.tasks.Count);
+        Assert.Equal(3, scene.mission.currentTask);
+        Assert.Contains(scene.mission.tasks[3].type, scene.missionManager.availableTasks);
+        Assert.Equal(scene.mission.tasks[3].name, scene.missionManager.taskNameText.text);
+    }
+
+    [Fact]
+    public void FreeModeMakesNoMissionProgress()
+    {
+        scene.missionManager.missionMode = false;
+        Load();
+        NearFood(0);
+        Press("Eat");
+        Run(0.5f);
+        Assert.Equal(0, scene.mission.currentTask);
+        Assert.Equal(0, scene.gameManager.crystals);
+    }
+}
+
+public class ShopTests : SceneTest
+{
+    [Fact]
+    public void UpgradeNeedsMoneyAndRaisesTheStat()
+    {
+        Load();
+        var health = Ability<Health>();
+        scene.abilitiesShop.Upgrade(0);
+        Assert.Equal(0, health.level);
+        scene.gameManager.AddMoney(150);
+        scene.abilitiesShop.Upgrade(0);
+        Assert.Equal(1, health.level);
+        Assert.Equal(120f, health.Value);
+        Assert.Equal(50, scene.gameManager.crystals);
+        Assert.Equal(1, PlayerPrefs.GetInt("Ability_Health_skin0_level"));
+        Assert.Contains("upgrade", GBNHZshow.Instance.shown);
+        Run(0.1f);
+        Assert.Equal("200", scene.abilitiesShop.upgradableAbilities[0].priceText.text);
+    }
+
+    [Fact]
+    public void SkinIsBoughtOnlyWithMoneyAndKeepsItsOwnUpgrades()
+    {
+        Load();
+        var renderer = player.GetComponentInChildren<Renderer>();
+        scene.skinsShop.SelectSkin(1);
+        Assert.Equal(0, scene.skinsShop.selectedSkin);
+        Assert.Equal("Green", renderer.material.name);
+
+        scene.gameManager.AddMoney(100);
+        scene.skinsShop.SelectSkin(1);
+        Assert.Equal(1, scene.skinsShop.selectedSkin);
+        Assert.Equal("Gold", renderer.material.name);
+        Assert.Equal(0, scene.gameManager.crystals);
+        Assert.Equal(1, PlayerPrefs.GetInt("Customizable_CustomizeAbillity_1_bought"));
+        Assert.Equal(1, PlayerPrefs.GetInt("Customizable_CustomizeAbillity_selected"));
+
+        scene.abilitiesShop.gameObject.SetActive(false);
+        scene.abilitiesShop.gameObject.SetActive(true);
+        Assert.Equal(1, Ability<Health>().level);
+    }
+}
+
+public class ScreenTests : SceneTest
+{
+    [Fact]
+    public void DailyRewardShowsTheFirstDay()
+    {
+        Load();
+        var daily = Object.FindObjectOfType<LANRIDOR.DailyReward>();
+        Assert.Equal("Day1", daily.todayImage.sprite.name);
+    }
+
+    [Fact]
+    public void MoneyCounterShowsTheMoney()
+    {
+        Load();
+        scene.gameManager.AddMoney(70);
+        PlayerLoop.Frame();
+        Assert.Equal("70", Object.FindObjectOfType<LANRIDOR.CounterUpdater>().GetComponent<UnityEngine.UI.Text>().text);
+    }
+
+    [Fact]
+    public void SettingsAreLoadedAndSaved()
+    {
+        PlayerPrefs.SetFloat("musicVolume", 0.25f);
+        Load();
+        var settings = Object.FindObjectOfType<SettingsManager>();
+        Assert.Equal(0.25f, settings.musicSlider.value);
+        settings.soundSlider.value = 0.5f;
+        PlayerLoop.Frame();
+        Assert.Equal(0.5f, PlayerPrefs.GetFloat("soundVolume"));
+    }
+
+    [Fact]
+    public void LowRatingWritesAMailAndHighRatingOpensTheStore()
+    {
+        Load();
+        var rate = Object.FindObjectOfType<RateAs>();
+        rate.RateAsButton(2);
+        Assert.StartsWith("mailto:", Application.lastOpenedURL);
+        Assert.True(rate.starsOn[1].activeSelf && !rate.starsOn[2].activeSelf);
+        rate.RateAsButton(5);
+        Assert.StartsWith("market://", Application.lastOpenedURL);
+    }
+
+    [Fact]
+    public void AdsAreAskedForOnPauseAndWinLoseAndByTimer()
+    {
+        scene.missionManager.missionMode = false;
+        Load();
+        scene.buttons["Pause"].GetComponent<ClickBehaviour>().PerformClick();
+        Assert.Contains("pause", GBNHZshow.Instance.shown);
+        var ads = AdsControl.Instance;
+        for (int i = 0; i < 3; i++) ads.CountWinLose();
+        Assert.Equal(0, PlayerPrefs.GetInt("countWinLose"));
+        ads.CountWinLose();
+        Assert.Equal(1, PlayerPrefs.GetInt("countWinLose"));
+        ads.intervalAdTime = 12;
+        Run(13);
+        Assert.Contains("interval", GBNHZshow.Instance.shown);
+    }
+
+    [Fact]
+    public void CameraFollowsAndWorldKeepsMoving()
+    {
+        Load();
+        var camera = Camera.main;
+        player.transform.position = new Vector3(0, 0.05f, 30);
+        var mark = Spawn(scene.allyPrefab).mapMark;
+        float exposure = RenderSettings.skybox.GetFloat("_Exposure");
+        Run(2);
+        Assert.True(camera.transform.position.z > 20);
+        Assert.True(Vector3.Dot(mark.transform.forward, (camera.transform.position - mark.transform.position).normalized) > 0.99f);
+        Assert.NotEqual(exposure, RenderSettings.skybox.GetFloat("_Exposure"));
+    }
+
+    [Fact]
+    public void WaterDrownsThePlayer()
+    {
+        Load();
+        player.transform.position = scene.water.position;
+        Run(4);
+        Assert.Equal(0f, Ability<Health>().Value);
+        Assert.Contains("Drowned", LANRIDORFlurry.Instance.events);
+    }
+
+    [Fact]
+    public void StartProgramRuns()
+    {
+        PlayerLoop.Clear();
+        Program.Main(new[] { "2" });
+        Assert.True(Player.Instance.transform.position.z > 3);
+    }
+}
