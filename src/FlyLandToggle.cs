@@ -43,18 +43,21 @@ public class FlyLandToggle : PassiveAbility
     void Switch(bool fly)
     {
         isFlying = fly;
-        animal.rb.useGravity = !fly;
         animal.animator.SetBool("fly", fly);
         flyMoveAbility.SetFlyMode(fly);
+        // Gravity is set between the two switches, so a ground move that sets gravity itself, as
+        // wall moving does, has the last word on landing.
         if (fly)
         {
             if (groundMoveAbility != null)
                 groundMoveAbility.AddDeactivator(this);
             flyMoveAbility.RemoveDeactivator(this);
+            animal.rb.useGravity = false;
         }
         else
         {
             flyMoveAbility.AddDeactivator(this);
+            animal.rb.useGravity = true;
             if (groundMoveAbility != null)
                 groundMoveAbility.RemoveDeactivator(this);
         }

@@ -28,18 +28,6 @@ public class MissionTests : SceneTest
         Assert.Contains(scene.mission.tasks[3].type, scene.missionManager.availableTasks);
         Assert.Equal(scene.mission.tasks[3].name, scene.missionManager.taskNameText.text);
     }
-
-    [Fact]
-    public void FreeModeMakesNoMissionProgress()
-    {
-        scene.missionManager.missionMode = false;
-        Load();
-        NearFood(0);
-        Press("Eat");
-        Run(0.5f);
-        Assert.Equal(0, scene.mission.currentTask);
-        Assert.Equal(0, scene.gameManager.crystals);
-    }
 }
 
 public class ShopTests : SceneTest

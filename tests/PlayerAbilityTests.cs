@@ -32,7 +32,7 @@ public class PlayerAbilityTests : SceneTest
     }
 
     [Fact]
-    public void SpecialFoodPaysItsReward()
+    public void SpecialFoodPaysItsRewardAndFreeModeNoMission()
     {
         scene.missionManager.missionMode = false;
         Load();
@@ -41,6 +41,7 @@ public class PlayerAbilityTests : SceneTest
         Run(0.5f);
         Assert.Equal(200, scene.gameManager.crystals);
         Assert.Equal(200, PlayerPrefs.GetInt("money"));
+        Assert.Equal(0, scene.mission.currentTask);
     }
 
     [Fact]
@@ -201,6 +202,11 @@ public class PlayerAbilityTests : SceneTest
         Assert.True(player.transform.position.y > 2);
         Assert.True(player.transform.up.z < -0.5f);
         Assert.True(scene.buttons["Fall"].gameObject.activeSelf);
+        CrossPlatformInputManager.SetAxis("Vertical", 0);
+        Press("Fall");
+        Run(3);
+        Assert.True(player.transform.position.y < 0.5f);
+        Assert.False(player.rb.useGravity);
     }
 
     [Fact]

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's physics (not served here): colliders are boxes along the world
-// axes. Each frame, trigger overlaps send OnTriggerEnter/OnTriggerExit and solid contacts send
-// OnCollisionStay; rays and sphere casts test the same boxes. Bodies are not moved by forces.
+// axes. Each frame, bodies with gravity fall until they rest on a solid box, trigger overlaps send
+// OnTriggerEnter/OnTriggerExit and solid contacts send OnCollisionStay; rays and sphere casts test
+// the same boxes. No other force moves a body.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -76,8 +77,12 @@ namespace UnityEngine
         static List<Collider> Colliders() => PlayerLoop.sceneObjects.Where(g => g.activeInHierarchy)
             .SelectMany(g => g.components.OfType<Collider>()).Where(c => c.enabled && !c.destroyed).ToList();
 
-        static bool Overlap(Bounds a, Bounds b) =>
-            a.min.x <= b.max.x && b.min.x <= a.max.x && a.min.y <= b.max.y && b.min.y <= a.max.y && a.min.z <= b.max.z && b.min.z <= a.max.z;
+        // Solid boxes touch within the contact offset, as Unity's contacts do.
+        const float ContactOffset = 0.02f;
+
+        static bool Overlap(Bounds a, Bounds b, float margin = 0) =>
+            a.min.x - margin <= b.max.x && b.min.x <= a.max.x + margin && a.min.y - margin <= b.max.y && b.min.y <= a.max.y + margin
+            && a.min.z - margin <= b.max.z && b.min.z <= a.max.z + margin;
 
         static void Message(Collider to, string message, object arg)
         {
@@ -89,16 +94,39 @@ namespace UnityEngine
                     if (go.activeInHierarchy && !b.destroyed) PlayerLoop.Send(b, message, arg);
         }
 
+        static void Fall(List<Collider> colliders)
+        {
+            foreach (var own in colliders)
+            {
+                var body = own.attachedRigidbody;
+                if (own.isTrigger || body == null || body.gameObject != own.gameObject || !body.useGravity || body.isKinematic
+                    || ((int)body.constraints & 4) != 0) continue;
+                body.velocity += Vector3.down * 9.81f * Time.deltaTime;
+                body.transform.position += body.velocity * Time.deltaTime;
+                foreach (var c in colliders)
+                {
+                    Bounds b = own.bounds;
+                    float lift = c.bounds.max.y - b.min.y;
+                    if (c != own && !c.isTrigger && c.attachedRigidbody != body && Overlap(b, c.bounds) && lift < b.size.y / 2)
+                    {
+                        body.transform.position += Vector3.up * (lift + 0.01f);
+                        body.velocity = Vector3.zero;
+                    }
+                }
+            }
+        }
+
         internal static void Step()
         {
             var colliders = Colliders();
+            Fall(colliders);
             var now = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < colliders.Count; i++)
                 for (int j = i + 1; j < colliders.Count; j++)
                 {
                     Collider a = colliders[i], b = colliders[j];
                     Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
-                    if (ra == null && rb == null || ra != null && ra == rb || !Overlap(a.bounds, b.bounds)) continue;
+                    if (ra == null && rb == null || ra != null && ra == rb || !Overlap(a.bounds, b.bounds, a.isTrigger || b.isTrigger ? 0 : ContactOffset)) continue;
                     if (a.isTrigger || b.isTrigger)
                     {
                         now.Add((a, b));
