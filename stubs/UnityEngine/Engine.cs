@@ -64,7 +64,6 @@ namespace UnityEngine
             Values.TryGetValue(key, out var v) && float.TryParse(v, NumberStyles.Float, CultureInfo.InvariantCulture, out var f) ? f : defaultValue;
         public static void SetInt(string key, int value) => Set(key, value.ToString(CultureInfo.InvariantCulture));
         public static void SetFloat(string key, float value) => Set(key, value.ToString("R", CultureInfo.InvariantCulture));
-        public static bool HasKey(string key) => Values.ContainsKey(key);
         public static void DeleteAll() { values = new Dictionary<string, string>(); File.Delete(Path); }
     }
 
@@ -145,12 +144,9 @@ namespace UnityEngine
     {
         readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
         public void SetBool(string name, bool value) => parameters[name] = value;
-        public bool GetBool(string name) => parameters.TryGetValue(name, out var v) && (bool)v;
         public void SetFloat(string name, float value) => parameters[name] = value;
         public float GetFloat(string name) => parameters.TryGetValue(name, out var v) ? (float)v : 0;
-        // A trigger stays set until a transition would use it; here it stays set until read.
         public void SetTrigger(string name) => parameters[name] = true;
-        public bool GetTrigger(string name) => parameters.Remove(name, out var v) && (bool)v;
     }
 
     public class AnimationState { public string name; public float speed = 1f; }
@@ -159,25 +155,21 @@ namespace UnityEngine
     {
         public AnimationClip clip;
         readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
-        readonly Queue<string> queued = new Queue<string>();
         string playing;
 
         public AnimationState this[string name] => states.TryGetValue(name, out var s) ? s : states[name] = new AnimationState { name = name };
         public bool IsPlaying(string name) => playing == name;
-        public void CrossFade(string name, float fadeLength) { playing = name; queued.Clear(); }
+        public void CrossFade(string name, float fadeLength) => playing = name;
         public AnimationState CrossFadeQueued(string name, float fadeLength)
         {
-            if (playing == null) playing = name; else queued.Enqueue(name);
+            // Nothing ends a clip here, so a queued clip plays only when none is playing.
+            if (playing == null) playing = name;
             return this[name];
         }
-        /// <summary>Ends the playing clip: the next queued one plays, else the default clip.</summary>
-        public void EndClip() => playing = queued.Count > 0 ? queued.Dequeue() : clip?.name;
     }
 
     public class AudioSource : Behaviour
     {
-        public AudioClip clip;
-        public float volume = 1f;
         public bool isPlaying { get; private set; }
         public void PlayOneShot(AudioClip clip) => PlayOneShot(clip, 1f);
         public void PlayOneShot(AudioClip clip, float volumeScale) { if (clip != null) isPlaying = true; }

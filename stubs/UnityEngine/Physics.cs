@@ -51,7 +51,6 @@ namespace UnityEngine
     {
         public Collider collider;
         public Transform transform => collider.attachedRigidbody != null ? collider.attachedRigidbody.transform : collider.transform;
-        public GameObject gameObject => transform.gameObject;
     }
 
     public struct Ray
@@ -67,7 +66,6 @@ namespace UnityEngine
         public Collider collider;
         public float distance;
         public Vector3 normal, point;
-        public Transform transform => collider != null ? collider.transform : null;
     }
 
     public static class Physics

@@ -9,7 +9,6 @@ namespace UnityEngine.Events
     {
         readonly List<Action> listeners = new List<Action>();
         public void AddListener(Action call) => listeners.Add(call);
-        public void RemoveListener(Action call) => listeners.Remove(call);
         public void Invoke() { foreach (var l in listeners.ToArray()) l(); }
     }
 }
@@ -24,7 +23,7 @@ namespace UnityEngine.UI
 
     public class Image : Graphic { public Sprite sprite; }
     public class Text : Graphic { public string text = ""; }
-    public class Outline : MonoBehaviour { public Color effectColor = Color.black; }
+    public class Outline : MonoBehaviour { }
 
     public class Selectable : MonoBehaviour { public bool interactable = true; }
 
