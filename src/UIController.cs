@@ -49,10 +49,8 @@ public class UIController : MonoBehaviour
 
     public void ResetProgressBar(Sprite icon, float progress)
     {
-        progressIcon.sprite = icon;
-        progressBar.gameObject.SetActive(true);
         progressBar.FillRaw(progress);
-        progressBar.FillAmount = progress;
+        ShowProgress(icon, progress);
     }
 
     public void ShowProgress(Sprite icon, float progress)
