@@ -20,9 +20,10 @@ public class CustomizeAbillity : Ability
 	// 0 - startModel
 	public Customizable[] customizable;
 	
-	protected override void Start()
+	// Read in Awake, before the skins shop selects a skin, so the saved state is not overwritten.
+	protected override void Awake()
 	{
-		base.Start();
+		base.Awake();
 		if (animal == Player.Instance)
 		{
 			// A missing key reads as 0, so a first run selects entry 0 and owns only entry 0. Keys

@@ -71,6 +71,23 @@ public class ShopTests : SceneTest
         scene.abilitiesShop.gameObject.SetActive(true);
         Assert.Equal(1, Ability<Health>().level);
     }
+
+    [Fact]
+    public void BoughtSkinStaysBoughtAndSelectedAtTheNextStart()
+    {
+        Load();
+        scene.gameManager.AddMoney(320);
+        scene.skinsShop.SelectSkin(2);
+        PlayerLoop.Clear();
+        var again = GameScene.Build();
+        PlayerLoop.Load(again.roots);
+        PlayerLoop.Frame();
+        Assert.Equal(20, again.gameManager.crystals);
+        Assert.True(again.skinsShop.customize.customizable[2].bought);
+        Assert.Equal(2, again.skinsShop.selectedSkin);
+        Assert.Equal(1, PlayerPrefs.GetInt("Customizable_CustomizeAbillity_2_bought"));
+        Assert.Equal("Night", again.player.GetComponentInChildren<Renderer>().material.name);
+    }
 }
 
 public class ScreenTests : SceneTest
