@@ -127,7 +127,7 @@ public class ScreenTests : SceneTest
         Load();
         var rate = Object.FindObjectOfType<RateAs>();
         rate.RateAsButton(2);
-        Assert.StartsWith("mailto:", Application.lastOpenedURL);
+        Assert.StartsWith("mailto:feedback.h@mail.example?", Application.lastOpenedURL);
         Assert.True(rate.starsOn[1].activeSelf && !rate.starsOn[2].activeSelf);
         rate.RateAsButton(5);
         Assert.StartsWith("market://", Application.lastOpenedURL);
@@ -138,7 +138,7 @@ public class ScreenTests : SceneTest
     {
         scene.missionManager.missionMode = false;
         Load();
-        scene.buttons["Pause"].GetComponent<ClickBehaviour>().PerformClick();
+        Press("Pause");
         Assert.Contains("pause", GBNHZshow.Instance.shown);
         var ads = AdsControl.Instance;
         for (int i = 0; i < 3; i++) ads.CountWinLose();
