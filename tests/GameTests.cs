@@ -1,3 +1,4 @@
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -148,6 +149,28 @@ public class ScreenTests : SceneTest
         ads.intervalAdTime = 12;
         Run(13);
         Assert.Contains("interval", GBNHZshow.Instance.shown);
+    }
+
+    [Fact]
+    public void CloudTestScreenListsTheSheetRowsOrShowsItsError()
+    {
+        string cloud = Path.Combine(Path.GetTempPath(), "game-tests-cloud");
+        Directory.CreateDirectory(Path.Combine(cloud, "book1"));
+        File.WriteAllText(Path.Combine(cloud, "book1", "characters.csv"), "name,age,health\nBee,3,12.5\n\"Ant, red\",1,4\n");
+        System.Environment.SetEnvironmentVariable("CLOUD_PATH", cloud);
+        var screen = new GameObject("TestAds").AddComponent<TestAds>();
+        var text = new GameObject("Chars").AddComponent<UnityEngine.UI.Text>();
+        text.transform.SetParent(screen.transform, false);
+        GameScene.Set(screen, "loadingPanel", new GameObject("Loading"));
+        GameScene.Set(screen, "charText", text);
+        GameScene.Set(screen, "bookId", "book1");
+        PlayerLoop.Load(screen.gameObject);
+        PlayerLoop.Frame();
+        Assert.Equal($"0 - Bee (3) <color=red>{12.5f}</color>\n1 - Ant, red (1) <color=red>4</color>\n", text.text);
+        GameScene.Set(screen, "bookId", "book2");
+        screen.UpdateData();
+        Assert.Equal("Не удалось подключиться к облаку", text.text);
+        System.Environment.SetEnvironmentVariable("CLOUD_PATH", null);
     }
 
     [Fact]
