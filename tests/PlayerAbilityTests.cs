@@ -193,19 +193,20 @@ public class PlayerAbilityTests : SceneTest
     public void WallAheadIsClimbed()
     {
         var wall = new GameObject("Wall") { layer = GameScene.GroundLayer };
-        wall.transform.position = new Vector3(0, 20, 3);
-        wall.AddComponent<BoxCollider>().size = new Vector3(6, 40, 1);
+        wall.transform.position = new Vector3(4, 20, 6);
+        wall.AddComponent<BoxCollider>().size = new Vector3(4, 40, 1);
         scene.roots = new[] { wall }.Concat(scene.roots).ToArray();
+        player.transform.position = new Vector3(4, 0.05f, 2);
         Load();
         CrossPlatformInputManager.SetAxis("Vertical", 1);
-        Run(3);
-        Assert.True(player.transform.position.y > 2);
+        Run(5);
+        Assert.True(player.transform.position.y > 10);
         Assert.True(player.transform.up.z < -0.5f);
         Assert.True(scene.buttons["Fall"].gameObject.activeSelf);
         CrossPlatformInputManager.SetAxis("Vertical", 0);
         Press("Fall");
         Run(3);
-        Assert.True(player.transform.position.y < 0.5f);
+        Assert.True(player.transform.position.y < 1);
         Assert.False(player.rb.useGravity);
     }
 

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine's physics (not served here): colliders are boxes along the world
-// axes. Each frame, bodies with gravity fall until they rest on a solid box, trigger overlaps send
+// axes. Each frame, bodies with gravity fall until they rest on a solid box, bodies are pushed out
+// of the solid boxes they overlap along the shortest way, trigger overlaps send
 // OnTriggerEnter/OnTriggerExit and solid contacts send OnCollisionStay; rays and sphere casts test
 // the same boxes. No other force moves a body.
 using System.Collections.Generic;
@@ -114,10 +115,50 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>
+        /// Moves each body's solid box out of the solid boxes it overlaps, along the axis that needs the
+        /// least travel and is not frozen, to the gap a fall leaves. Two bodies share the travel.
+        /// </summary>
+        static void PushOut(List<Collider> colliders)
+        {
+            foreach (var own in colliders)
+            {
+                var body = own.attachedRigidbody;
+                if (own.isTrigger || body == null || body.gameObject != own.gameObject || body.isKinematic) continue;
+                foreach (var c in colliders)
+                {
+                    if (c == own || c.isTrigger || c.attachedRigidbody == body) continue;
+                    Bounds a = own.bounds, b = c.bounds;
+                    float[] aMin = { a.min.x, a.min.y, a.min.z }, aMax = { a.max.x, a.max.y, a.max.z };
+                    float[] bMin = { b.min.x, b.min.y, b.min.z }, bMax = { b.max.x, b.max.y, b.max.z };
+                    float best = float.PositiveInfinity;
+                    Vector3 push = Vector3.zero;
+                    bool overlap = true;
+                    for (int axis = 0; axis < 3 && overlap; axis++)
+                    {
+                        float up = bMax[axis] - aMin[axis], down = aMax[axis] - bMin[axis];
+                        overlap = up > 0 && down > 0;
+                        if (!overlap || ((int)body.constraints & (2 << axis)) != 0) continue;
+                        float travel = System.Math.Min(up, down);
+                        if (travel >= best) continue;
+                        best = travel;
+                        Vector3 unit = new Vector3(axis == 0 ? 1 : 0, axis == 1 ? 1 : 0, axis == 2 ? 1 : 0);
+                        push = unit * (up < down ? up + 0.01f : -down - 0.01f);
+                    }
+                    if (!overlap || push == Vector3.zero) continue;
+                    var other = c.attachedRigidbody;
+                    body.transform.position += other != null && !other.isKinematic ? push * 0.5f : push;
+                    Vector3 normal = push.normalized;
+                    if (Vector3.Dot(body.velocity, normal) < 0) body.velocity -= normal * Vector3.Dot(body.velocity, normal);
+                }
+            }
+        }
+
         internal static void Step()
         {
             var colliders = Colliders();
             Fall(colliders);
+            PushOut(colliders);
             var now = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < colliders.Count; i++)
                 for (int j = i + 1; j < colliders.Count; j++)
