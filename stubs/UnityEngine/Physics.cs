@@ -78,6 +78,8 @@ namespace UnityEngine
 
         // Solid boxes touch within the contact offset, as Unity's contacts do.
         const float ContactOffset = 0.02f;
+        // The gap a body is left at when lifted or pushed out of a solid box.
+        const float RestGap = 0.01f;
 
         static bool Overlap(Bounds a, Bounds b, float margin = 0) =>
             a.min.x - margin <= b.max.x && b.min.x <= a.max.x + margin && a.min.y - margin <= b.max.y && b.min.y <= a.max.y + margin
@@ -108,7 +110,7 @@ namespace UnityEngine
                     float lift = c.bounds.max.y - b.min.y;
                     if (c != own && !c.isTrigger && c.attachedRigidbody != body && Overlap(b, c.bounds) && lift < b.size.y / 2)
                     {
-                        body.transform.position += Vector3.up * (lift + 0.01f);
+                        body.transform.position += Vector3.up * (lift + RestGap);
                         body.velocity = Vector3.zero;
                     }
                 }
@@ -117,7 +119,7 @@ namespace UnityEngine
 
         /// <summary>
         /// Moves each body's solid box out of the solid boxes it overlaps, along the axis that needs the
-        /// least travel and is not frozen, to the gap a fall leaves. Two bodies share the travel.
+        /// least travel and is not frozen, to the rest gap. Two bodies share the travel.
         /// </summary>
         static void PushOut(List<Collider> colliders)
         {
@@ -143,7 +145,7 @@ namespace UnityEngine
                         if (travel >= best) continue;
                         best = travel;
                         Vector3 unit = new Vector3(axis == 0 ? 1 : 0, axis == 1 ? 1 : 0, axis == 2 ? 1 : 0);
-                        push = unit * (up < down ? up + 0.01f : -down - 0.01f);
+                        push = unit * (up < down ? up + RestGap : -down - RestGap);
                     }
                     if (!overlap || push == Vector3.zero) continue;
                     var other = c.attachedRigidbody;
