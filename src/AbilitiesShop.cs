@@ -92,9 +92,11 @@ public class AbilitiesShop : MonoBehaviour {
 			else
 				ability.bought = true;
 			
-			// Unbought abilities stay deactivated by this shop.
+			// Unbought abilities stay deactivated by this shop; bought ones are released.
 			if(ability.bought == false)
 				ability.ability.AddDeactivator(this);
+			else
+				ability.ability.RemoveDeactivator(this);
 		}
 	}
 	

@@ -117,7 +117,10 @@ public class AllyAbility : PassiveAbility
 						if (he != null)
 						{
 							if (he.Value > 0)
-							pathFindAbility.target = a.transform;
+							{
+								pathFindAbility.target = a.transform;
+								exp = true;
+							}
 						}
 						else if (a == ally)
 						{

@@ -110,11 +110,11 @@ public class AnimationsHelper : MonoBehaviour
         {
             if (actions[i].name == name)
             {
-                actions[i].Act();
                 if (PlayAnimation(actions[i]))
                 {
                     currentAction = actions[i];
                 }
+                actions[i].Act();
                 break;
             }
         }

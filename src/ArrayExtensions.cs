@@ -31,7 +31,7 @@ public static class ArrayExtensions
             if (count < array.Length)
             {
                 T item = array.RandomItem();
-                while (resultArray.Contains(item))
+                while (System.Array.IndexOf(resultArray, item, 0, i) >= 0)
                 {
                     item = array.RandomItem();
                 }
@@ -60,7 +60,7 @@ public static class ArrayExtensions
                 // canRepeat only matters when count is below the array length.
                 if (!canRepeat)
                 {
-                    while (resultArray.Contains(item))
+                    while (System.Array.IndexOf(resultArray, item, 0, i) >= 0)
                     {
                         item = array.RandomItem();
                     }

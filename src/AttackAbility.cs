@@ -16,6 +16,17 @@ public class AttackAbility : ActiveAbility
         triggerCollider.itemCheckers.Add(this);
     }
 
+    protected override void Update()
+    {
+        base.Update();
+        // A target that died or was destroyed in range stops counting.
+        foreach (GameObject o in activators.ToArray())
+        {
+            if (!CheckItem(o))
+                RemoveActivator(o);
+        }
+    }
+
     public override void Act()
     {
         base.Act();

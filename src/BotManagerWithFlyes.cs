@@ -109,8 +109,8 @@ public class BotManagerWithFlyes : BotManager
 	protected void InstantiateFlyingBots()
 	{
 		// Same refill rule as ground bots, capped by maxFlyingBots and using separate spawn
-		// points.
-		for (int i = 0; i < maxFlyingBots - flyingBots.Count; i++)
+		// points. Without flying prefabs there is nothing to pick from.
+		for (int i = 0; GamePrefabs.Instance.flyingBots.Length > 0 && i < maxFlyingBots - flyingBots.Count; i++)
 		{
 			GameObject instance = Instantiate(GamePrefabs.Instance.flyingBots.RandomItem(), flyesBotsSpawns.RandomItem().position, Quaternion.identity) as GameObject; 
 			instance.transform.parent = botContainerForFlyes;

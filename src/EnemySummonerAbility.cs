@@ -21,12 +21,12 @@ public class EnemySummonerAbility : PassiveAbility
     private SleepAbility sleepAbility;
     protected override void Start()
     {
+        base.Start();
         if (inMenu)
         {
             // Only the component is disabled. The rest of Start still runs and creates the enemy.
             enabled = false;
         }
-        base.Awake();
         flyLandAbility = GetAbility<FlyLandToggle>();
         sleepAbility = GetAbility<SleepAbility>();
         // One enemy is created far off, kept inactive and reused for every summon.

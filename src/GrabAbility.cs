@@ -14,8 +14,9 @@ public class GrabAbility : ActiveAbility
     EatAbility eatAbility;
     AttackAbility attackAbility;
     MakeChildAbility makeChildAbility;
-    List<ChildAbility> childs;
+    List<ChildAbility> childs = new List<ChildAbility>();
     Food food;
+    Coroutine makeBagCoroutine;
     public Food foodInMouth;
 
     protected override void Start()
@@ -33,9 +34,10 @@ public class GrabAbility : ActiveAbility
 
     /// <summary>
     /// Turns loose food into a carried bag: movement is blocked for the whole sequence, and the
-    /// swap happens while the screen is covered by a 1 s fade to black plus a 3 s hold.
+    /// swap happens while the screen is covered by a 1 s fade to black plus a 3 s hold. The food
+    /// is the one chosen at the start, even if it leaves range during the wait.
     /// </summary>
-    IEnumerator MakeBag()
+    IEnumerator MakeBag(Food food)
     {
         Player.Instance.GetAbility<MoveAbility>().AddDeactivator(this);
         UIController.Instance.FadeTo(Color.black, 1.0f);
@@ -74,6 +76,7 @@ public class GrabAbility : ActiveAbility
         food.transform.position = new Vector3(999, 999, 999);
         // Movement is released only at the end, so the animal cannot walk away during the fade.
         Player.Instance.GetAbility<MoveAbility>().RemoveDeactivator(this);
+        makeBagCoroutine = null;
     }
 
     public override void Act()
@@ -85,9 +88,11 @@ public class GrabAbility : ActiveAbility
             if (food != null)
             {
                 // Only loose food goes through the fade; an existing bag is picked up at once.
+                // Pressing again during the fade starts no second bag.
                 if (!food.isBag)
                 {
-                    StartCoroutine(MakeBag());
+                    if (makeBagCoroutine == null)
+                        makeBagCoroutine = StartCoroutine(MakeBag(food));
                 }
                 else
                 {

@@ -30,6 +30,7 @@ public class Mission : MonoBehaviour
     public List<Task> tasks;
     public int currentTask;
     GamePrefabs gamePrefabs;
+    TaskType previousTask = TaskType.None;
 
     /// <summary>
     /// Returns true only when this call completes the current task. Returns false when mission mode
@@ -68,8 +69,8 @@ public class Mission : MonoBehaviour
             // sessions are not stored.
             if (currentTask >= tasks.Count)
             {
-                // One time in five, resume at index 1 and save that index.
-                if (UnityEngine.Random.value < 0.2f)
+                // One time in five, resume at index 1 and save that index, when the list has one.
+                if (UnityEngine.Random.value < 0.2f && tasks.Count > 1)
                 {
                     currentTask = 1;
                     PlayerPrefs.SetInt("Mission_" + name + "_progress", 1);
@@ -120,9 +121,9 @@ public class Mission : MonoBehaviour
         // gives 3.
         float distance = PlayerPrefs.GetInt("difficulty", 1);
 
-        TaskType previousTask = TaskType.None;
         TaskType taskType = TaskType.None;
-        // Rerolls None. availableTasks must hold some other type or this never exits.
+        // Rerolls None and the type generated last. availableTasks must hold two other types or
+        // this never exits.
         while (taskType == TaskType.None || taskType == previousTask)
         {
             taskType = MissionManager.Instance.availableTasks.RandomItem<TaskType>();

@@ -45,7 +45,7 @@ public class MoveAbility : PassiveAbility
                 }
                              
             }
-            else if (velocity < 0.2f && animal.audioSource.isPlaying && moveSoundPlaying)
+            else if (velocity < 0.2f && moveSoundPlaying)
             {
                 moveSoundPlaying = false;
                 animal.audioSource.Stop();

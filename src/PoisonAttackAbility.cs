@@ -28,6 +28,12 @@ public class PoisonAttackAbility : ActiveAbility
     protected override void Update()
     {
         base.Update();
+        // A target that died or was destroyed in range stops counting.
+        foreach (GameObject o in activators.ToArray())
+        {
+            if (o == null || !CheckItem(o))
+                RemoveActivator(o);
+        }
         // The deactivator keeps the ability off unless the bite attack is active, there is enough
         // poison, and a living enemy is in the trigger.
         if (attackAbility.active && poisonStat.Value >= poisonCost && GetActivatorsCount() > 0)
@@ -52,11 +58,10 @@ public class PoisonAttackAbility : ActiveAbility
             animal.animator.SetTrigger("specialAttack");
             foreach (GameObject o in triggerCollider.collidedObjects)
             {
-                // A destroyed object in the list ends the whole scan, so targets after it are not
-                // poisoned on this use.
+                // A destroyed object in the list is skipped, so targets after it are still poisoned.
                 if (o == null)
                 {
-                    return;
+                    continue;
                 }
                 else
                 {
@@ -66,7 +71,7 @@ public class PoisonAttackAbility : ActiveAbility
                         if (closestAnimal.side != animal.side)
                         {
                             Health health = closestAnimal.GetAbility<Health>();
-                            if (health != null)
+                            if (health != null && health.Value > 0f)
                             {
                                 // level indexes poisonDmgLevels, so the array needs an entry for
                                 // every level the ability can reach.

@@ -15,8 +15,7 @@ public class SettingsManager : MonoBehaviour
             if (instance == null)
             {
                 instance = FindObjectOfType<SettingsManager>();
-                instance = null;
-                if (instance)
+                if (!instance)
                 {
                     GameObject manager = new GameObject("SettingsManager", typeof(SettingsManager));
                     instance = manager.GetComponent<SettingsManager>();

@@ -106,7 +106,9 @@ public class StatBar : MonoBehaviour
 
     void OnEnable()
     {
-        // Each enable starts with an opaque white fader.
+        // Each enable starts with an opaque white fader. Deactivation stopped any blink, so its
+        // handle is cleared and a later drop can start it again.
         fader.color = Color.white;
+        faderCoroutine = null;
     }
 }

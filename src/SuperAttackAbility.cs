@@ -44,9 +44,9 @@ public class SuperAttackAbility : ActiveAbility
 			
 			foreach(GameObject go in triggerCollider.collidedObjects)
 			{
-				// A destroyed collided object ends the whole loop, not just this entry.
+				// A destroyed collided object is skipped; the enemies after it are still hit.
 				if(go == null)
-					return;
+					continue;
 
 				Animal anim = go.GetComponent<Animal>();
 				

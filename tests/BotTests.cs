@@ -19,6 +19,41 @@ public class BotTests : SceneTest
     }
 
     [Fact]
+    public void ManagerWithoutFlyingPrefabsStillSpawnsGroundBots()
+    {
+        scene.gameManager.GetComponent<GamePrefabs>().flyingBots = new GameObject[0];
+        scene.botManager.transform.position = Vector3.zero;
+        Load();
+        Run(0.5f);
+        Assert.True(scene.botManager.bots.Count >= scene.botManager.maxBots);
+    }
+
+    [Fact]
+    public void RandomPicksAreDistinctAndCanBeTheDefaultValue()
+    {
+        var values = new[] { 0, 1, 2 };
+        var picks = Enumerable.Range(0, 20).Select(i => values.RandomArray(2)).Concat(Enumerable.Range(0, 20).Select(i => values.RandomArray(2, false))).ToList();
+        Assert.All(picks, p => Assert.NotEqual(p[0], p[1]));
+        Assert.Contains(picks, p => p.Contains(0));
+    }
+
+    [Fact]
+    public void AnimationWithoutAnimatorPlaysTheActionAndAimsItsEventAtTheModel()
+    {
+        var model = new GameObject("Model");
+        var animation = model.AddComponent<Animation>();
+        var helper = model.AddComponent<AnimationsHelper>();
+        var bite = new CharacterAction { name = "attack", animationName = "Bite", interrupt = true, events = new[] { new CharacterAction.AnimationEvent { functionName = "Bitten" } } };
+        helper.animation = animation;
+        helper.currentAction = new CharacterAction();
+        helper.actions = new[] { bite };
+        helper.SetTrigger("attack");
+        Assert.True(animation.IsPlaying("Bite"));
+        Assert.Same(bite, helper.currentAction);
+        Assert.Same(model, bite.events[0].go);
+    }
+
+    [Fact]
     public void MissionPlacesFiveBossesWithRedMarks()
     {
         Load();
@@ -40,7 +75,9 @@ public class BotTests : SceneTest
         Run(0.5f);
         Assert.Equal(player.transform, ant.GetAbility<PathFindAbility>().target);
 
-        var spider = Spawn(scene.predatorPrefab, 2);
+        var spider = Spawn(scene.predatorPrefab, 5);
+        Run(0.15f);
+        Assert.Equal(spider.transform, ant.GetAbility<PathFindAbility>().target);
         Run(2);
         Assert.True(spider.GetAbility<Health>().Value < 50);
     }

@@ -29,6 +29,19 @@ public class MissionTests : SceneTest
         Assert.Contains(scene.mission.tasks[3].type, scene.missionManager.availableTasks);
         Assert.Equal(scene.mission.tasks[3].name, scene.missionManager.taskNameText.text);
     }
+
+    [Fact]
+    public void SavedProgressPastAOneTaskListGeneratesTheNextTask()
+    {
+        scene.mission.generate = false;
+        scene.mission.tasks.RemoveRange(1, scene.mission.tasks.Count - 1);
+        PlayerPrefs.SetInt("Mission_Mission_progress", 5);
+        // The seed at which the one-in-five resume at index 1 is drawn.
+        UnityEngine.Random.InitState(14);
+        Load();
+        Assert.Equal(2, scene.mission.tasks.Count);
+        Assert.Equal(1, scene.mission.currentTask);
+    }
 }
 
 public class ShopTests : SceneTest
@@ -89,6 +102,26 @@ public class ShopTests : SceneTest
         Assert.Equal(1, PlayerPrefs.GetInt("Customizable_CustomizeAbillity_2_bought"));
         Assert.Equal("Night", again.player.GetComponentInChildren<Renderer>().material.name);
     }
+
+    [Fact]
+    public void AbilityBoughtForASkinIsFreedWhenThatSkinIsSelectedAgain()
+    {
+        Load();
+        Spawn(scene.beetlePrefab);
+        var poison = Ability<PoisonAttackAbility>();
+        scene.gameManager.AddMoney(600);
+        scene.abilitiesShop.Buy(0);
+        scene.skinsShop.SelectSkin(1);
+        scene.abilitiesShop.gameObject.SetActive(false);
+        scene.abilitiesShop.gameObject.SetActive(true);
+        PlayerLoop.Frame();
+        Assert.False(poison.active);
+        scene.skinsShop.SelectSkin(0);
+        scene.abilitiesShop.gameObject.SetActive(false);
+        scene.abilitiesShop.gameObject.SetActive(true);
+        PlayerLoop.Frame();
+        Assert.True(poison.active);
+    }
 }
 
 public class ScreenTests : SceneTest
@@ -115,7 +148,8 @@ public class ScreenTests : SceneTest
     {
         PlayerPrefs.SetFloat("musicVolume", 0.25f);
         Load();
-        var settings = Object.FindObjectOfType<SettingsManager>();
+        var settings = SettingsManager.Instance;
+        Assert.Same(Object.FindObjectOfType<SettingsManager>(), settings);
         Assert.Equal(0.25f, settings.musicSlider.value);
         settings.soundSlider.value = 0.5f;
         PlayerLoop.Frame();

@@ -18,6 +18,22 @@ public class PlayerAbilityTests : SceneTest
     }
 
     [Fact]
+    public void FootstepsPlayAgainAfterAShortClipHasEnded()
+    {
+        player.GetComponentInChildren<WallMoveAbility>(true).moveSound = new AudioClip { length = 0.02f };
+        Load();
+        CrossPlatformInputManager.SetAxis("Vertical", 1);
+        Run(0.5f);
+        bool played = false;
+        for (int i = 0; i < 30; i++)
+        {
+            PlayerLoop.Frame();
+            played |= player.audioSource.isPlaying;
+        }
+        Assert.True(played);
+    }
+
+    [Fact]
     public void EatingFoodCompletesTheEatTaskAndPays()
     {
         Load();
@@ -123,10 +139,15 @@ public class PlayerAbilityTests : SceneTest
     {
         Load();
         var grab = Ability<GrabAbility>();
-        NearFood(0);
+        var berry = NearFood(0);
         Press("Grab");
+        Run(1);
+        Press("Grab");
+        berry.transform.position += new Vector3(0, 0, 20);
         Run(3.5f);
         Assert.NotNull(grab.foodInMouth);
+        Assert.Single(grab.mouth.GetComponentsInChildren<Food>());
+        Assert.True(Ability<MoveAbility>().activated);
         Assert.Equal(grab.mouth, grab.foodInMouth.transform.parent);
         Assert.False(Ability<AttackAbility>().activated);
 
@@ -138,6 +159,16 @@ public class PlayerAbilityTests : SceneTest
         Press("Grab");
         Assert.Null(grab.foodInMouth);
         Assert.Equal(100f, child.GetAbility<Satiety>().Value);
+    }
+
+    [Fact]
+    public void YoungInRangeOfAnAnimalThatCannotMakeYoungIsNoChild()
+    {
+        Object.Destroy(player.GetComponentInChildren<MakeChildAbility>(true));
+        Load();
+        var larva = Spawn(scene.childPrefab);
+        Run(0.2f);
+        Assert.Contains(larva.gameObject, Ability<GrabAbility>().triggerCollider.collidedObjects);
     }
 
     [Fact]
@@ -159,6 +190,29 @@ public class PlayerAbilityTests : SceneTest
         Assert.Equal(75f, Ability<PoisonStat>().Value);
         Run(5.2f);
         Assert.Equal(35f, beetle.GetAbility<Health>().Value, 1);
+
+        var killed = Spawn(scene.beetlePrefab);
+        Assert.True(poison.active);
+        killed.GetAbility<Health>().ApplyDamage(999, true);
+        PlayerLoop.Frame();
+        Assert.False(poison.active);
+        Assert.False(Ability<AttackAbility>().active);
+    }
+
+    [Fact]
+    public void BitesSkipADestroyedEnemyInTheTrigger()
+    {
+        Load();
+        Object.Destroy(Spawn(scene.beetlePrefab).gameObject);
+        var beetle = Spawn(scene.beetlePrefab);
+        scene.gameManager.AddMoney(500);
+        scene.abilitiesShop.Buy(0);
+        PlayerLoop.Frame();
+        Press("Poison");
+        Run(1.1f);
+        Assert.True(beetle.GetAbility<Health>().Value < 50);
+        Press("SuperAttack");
+        Assert.True(beetle.GetAbility<Health>().Value < 25);
     }
 
     [Fact]

@@ -84,5 +84,11 @@ public class StatTests : SceneTest
         Run(1);
         Assert.Equal(40f, bar.bar.rectTransform.sizeDelta.x, 0);
         Assert.True(bar.fader.color.a < 1);
+
+        bar.gameObject.SetActive(false);
+        bar.gameObject.SetActive(true);
+        Ability<Health>().Value = 15;
+        Run(0.05f);
+        Assert.True(bar.fader.color.a < 1);
     }
 }

@@ -92,7 +92,7 @@ namespace UnityEngine
     public class RequireComponent : Attribute { public RequireComponent(Type type) { } }
 
     public class Sprite : Object { }
-    public class AudioClip : Object { }
+    public class AudioClip : Object { public float length = 1f; }
     public class AnimationClip : Object { }
 
     public class Material : Object
@@ -170,10 +170,12 @@ namespace UnityEngine
 
     public class AudioSource : Behaviour
     {
-        public bool isPlaying { get; private set; }
+        // A one-shot plays for its clip's length of real time.
+        float playingUntil;
+        public bool isPlaying => Time.realtimeSinceStartup < playingUntil;
         public void PlayOneShot(AudioClip clip) => PlayOneShot(clip, 1f);
-        public void PlayOneShot(AudioClip clip, float volumeScale) { if (clip != null) isPlaying = true; }
-        public void Stop() => isPlaying = false;
+        public void PlayOneShot(AudioClip clip, float volumeScale) { if (clip != null) playingUntil = Mathf.Max(playingUntil, Time.realtimeSinceStartup + clip.length); }
+        public void Stop() => playingUntil = 0f;
     }
 
     public class Camera : Behaviour
