@@ -35,7 +35,7 @@ public class Bot : Animal
         {
             var mark = GamePrefabs.Instance.mapMark;
 
-            mapMark = Instantiate(mark, transform.position, mark.transform.rotation) as GameObject;
+            mapMark = Instantiate(mark, transform.position, mark.transform.rotation);
             mapMark.transform.parent = LANRIDOR.GameManager.Instance.mapMarksContainer;
 
             var marksRends = mapMark.GetComponentInChildren<Renderer>();
@@ -57,7 +57,7 @@ public class Bot : Animal
         else if (GetAbility<BossAbility>())
         {
             var mark = GamePrefabs.Instance.mapMark;
-            mapMark = Instantiate(mark, transform.position, mark.transform.rotation) as GameObject;
+            mapMark = Instantiate(mark, transform.position, mark.transform.rotation);
             mapMark.transform.parent = LANRIDOR.GameManager.Instance.mapMarksContainer;
             var marksRends = mapMark.GetComponentInChildren<Renderer>();
             var material = marksRends.material;

@@ -77,7 +77,7 @@ public class BotManager : MonoBehaviour
     {
         foreach (Transform t in wayPoints)
         {
-            GameObject instance = Instantiate(GamePrefabs.Instance.bots.RandomItem(), t.position, t.rotation) as GameObject; 
+            GameObject instance = Instantiate(GamePrefabs.Instance.bots.RandomItem(), t.position, t.rotation); 
             instance.transform.parent = botContainer;
         }
     }
@@ -89,7 +89,7 @@ public class BotManager : MonoBehaviour
         // grow until next frame.
         for (int i = 0; i < maxBots - bots.Count; i++)
         {
-            GameObject instance = Instantiate(GamePrefabs.Instance.bots.RandomItem(), wayPoints.RandomItem().position, Quaternion.identity) as GameObject;
+            GameObject instance = Instantiate(GamePrefabs.Instance.bots.RandomItem(), wayPoints.RandomItem().position, Quaternion.identity);
             instance.transform.parent = botContainer;
 
         }

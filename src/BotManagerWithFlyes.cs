@@ -77,7 +77,7 @@ public class BotManagerWithFlyes : BotManager
 			for (int i = 0; i < allysCount; i++)
 			{ 
 				Transform t = allysPoints.RandomItem();
-				GameObject allyPrefab = Instantiate(GamePrefabs.Instance.allys.RandomItem(), t.position, t.rotation) as GameObject; 
+				GameObject allyPrefab = Instantiate(GamePrefabs.Instance.allys.RandomItem(), t.position, t.rotation); 
 				allyPrefab.transform.parent = botContainer;
 			}
 		}
@@ -89,7 +89,7 @@ public class BotManagerWithFlyes : BotManager
 		// least one.
 		if (GamePrefabs.Instance.flyingBots.Length > 0) {
 			foreach (Transform t in wayPoints) {
-				GameObject instance = Instantiate (GamePrefabs.Instance.flyingBots.RandomItem (), t.position, t.rotation) as GameObject; 
+				GameObject instance = Instantiate (GamePrefabs.Instance.flyingBots.RandomItem (), t.position, t.rotation); 
 				instance.transform.parent = botContainerForFlyes;
 			}
 		}
@@ -100,7 +100,7 @@ public class BotManagerWithFlyes : BotManager
 			for (int i = 0; i < allysCount; i++)
 			{ 
 				Transform t = allysPoints.RandomItem();
-				GameObject allyPrefab = Instantiate(GamePrefabs.Instance.allys.RandomItem(), t.position, t.rotation) as GameObject; 
+				GameObject allyPrefab = Instantiate(GamePrefabs.Instance.allys.RandomItem(), t.position, t.rotation); 
 				allyPrefab.transform.parent = botContainerForFlyes;
 			}
 		}
@@ -112,7 +112,7 @@ public class BotManagerWithFlyes : BotManager
 		// points. Without flying prefabs there is nothing to pick from.
 		for (int i = 0; GamePrefabs.Instance.flyingBots.Length > 0 && i < maxFlyingBots - flyingBots.Count; i++)
 		{
-			GameObject instance = Instantiate(GamePrefabs.Instance.flyingBots.RandomItem(), flyesBotsSpawns.RandomItem().position, Quaternion.identity) as GameObject; 
+			GameObject instance = Instantiate(GamePrefabs.Instance.flyingBots.RandomItem(), flyesBotsSpawns.RandomItem().position, Quaternion.identity); 
 			instance.transform.parent = botContainerForFlyes;
 		}
 	}

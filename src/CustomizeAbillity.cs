@@ -72,7 +72,7 @@ public class CustomizeAbillity : Ability
 						// The new model takes the old one's position, rotation, parent and scale.
 						// It then becomes startModel, so the material step below paints the new
 						// instance.
-						GameObject go = Instantiate(customizable [selected].model, startModel.transform.position, startModel.transform.rotation) as GameObject;
+						GameObject go = Instantiate(customizable [selected].model, startModel.transform.position, startModel.transform.rotation);
 						go.transform.parent = startModel.transform.parent;
 						go.transform.localScale = startModel.transform.localScale;
 						Destroy(startModel);

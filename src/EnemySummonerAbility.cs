@@ -30,7 +30,7 @@ public class EnemySummonerAbility : PassiveAbility
         flyLandAbility = GetAbility<FlyLandToggle>();
         sleepAbility = GetAbility<SleepAbility>();
         // One enemy is created far off, kept inactive and reused for every summon.
-        enemy = (Instantiate(enemyPrefab, new Vector3(500, 500, 500), Quaternion.identity) as GameObject);
+        enemy = Instantiate(enemyPrefab, new Vector3(500, 500, 500), Quaternion.identity);
         enemyAnimal = enemy.GetComponent<Animal>();
         enemyHealth = enemyAnimal.GetAbility<Health>();
         enemy.SetActive(false);

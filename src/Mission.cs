@@ -104,14 +104,14 @@ public class Mission : MonoBehaviour
         List<Transform> usedPositions = new List<Transform>();
         for (int i = 0; i < 5; i++)
         {
-            Transform spawnPoint = GamePointsManager.Instance.bossSpawns.RandomItem<Transform>();
+            Transform spawnPoint = GamePointsManager.Instance.bossSpawns.RandomItem();
             // Needs at least five distinct entries in bossSpawns, or this retry never ends.
             while(usedPositions.Contains(spawnPoint))
             {
-                spawnPoint = GamePointsManager.Instance.bossSpawns.RandomItem<Transform>();
+                spawnPoint = GamePointsManager.Instance.bossSpawns.RandomItem();
             }
             usedPositions.Add(spawnPoint);
-            GameObject boss = Instantiate(GamePrefabs.Instance.bosses.RandomItem<GameObject>(), spawnPoint.position, Quaternion.identity) as GameObject;
+            Instantiate(GamePrefabs.Instance.bosses.RandomItem(), spawnPoint.position, Quaternion.identity);
         }
 
     }
@@ -126,7 +126,7 @@ public class Mission : MonoBehaviour
         // this never exits.
         while (taskType == TaskType.None || taskType == previousTask)
         {
-            taskType = MissionManager.Instance.availableTasks.RandomItem<TaskType>();
+            taskType = MissionManager.Instance.availableTasks.RandomItem();
         }
         tasks.Add(new Task(taskType, (int)Mathf.Sqrt(distance)));
 

@@ -39,7 +39,7 @@ public class ScrollViewHelper : MonoBehaviour
     {
         // Moves by a fraction of the whole list. 3 of 12 items moves 0.25. With no items the step
         // is infinite and is clamped to 1.
-        scrollTarget += (float)itemsPerScroll / (float)totalItems;
+        scrollTarget += (float)itemsPerScroll / totalItems;
 
         if (scrollTarget > 1f)
         {
@@ -52,7 +52,7 @@ public class ScrollViewHelper : MonoBehaviour
     public void ScrollLeft()
     {
         // Same step as ScrollRight, clamped at 0.
-        scrollTarget -= (float)itemsPerScroll / (float)totalItems;
+        scrollTarget -= (float)itemsPerScroll / totalItems;
 
         if (scrollTarget < 0f)
         {

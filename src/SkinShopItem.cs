@@ -37,7 +37,7 @@ public class SkinShopItem : MonoBehaviour {
 	{
 		priceText.text = customizable.price.ToString();
 		// Skin 0 always counts as bought.
-		Bought = index == 0? true: customizable.bought?true:false;
+		Bought = index == 0 || customizable.bought;
 		skinImage.sprite = skin.sprite;
 		skinName.text = skin.name;
 		descriptionText.text = skin.description;

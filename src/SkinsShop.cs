@@ -57,7 +57,7 @@ public class SkinsShop : MonoBehaviour
 			skinsItems[0] = templateSkin;
 			for (int i = 1; i < customize.customizable.Length; i++) {
 				Customizable customiz = customize.customizable[i];
-				skinsItems [i] = (SkinShopItem)Instantiate (templateSkin);
+				skinsItems [i] = Instantiate (templateSkin);
 				skinsItems [i].transform.SetParent (parent, false);
 				skinsItems [i].transform.localScale = templateSkin.transform.localScale;
 
