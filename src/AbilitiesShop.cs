@@ -65,8 +65,7 @@ public class AbilitiesShop : MonoBehaviour {
 	string AbilityName(Ability ability, int skin) {
 		// Keys are per skin, so each appearance keeps its own upgrades and purchases; the skin
 		// argument is ignored in favour of selectedSkin.
-		string name = "Ability_" + ability.GetType().FullName + "_skin" + selectedSkin;
-		return name;
+		return "Ability_" + ability.GetType().FullName + "_skin" + selectedSkin;
 	}
 
 	void LoadPlayerPrefs()

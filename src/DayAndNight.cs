@@ -19,7 +19,6 @@ public class DayAndNight : MonoBehaviour
 	// Update is called once per frame
     void Update()
     {
-        float alpha = Mathf.Cos(Time.time * 0.1f);
         exposure = defaultExposure + Mathf.Cos(Time.time * DayFrequency) * 0.3f;
 
         // Writes to the shared skybox material, which changes the asset itself during play in the

@@ -39,10 +39,9 @@ public class EatAbility : ActiveAbility
         if (food != null && isEating)
         {
             animal.animator.SetTrigger("eating");
-            float wasProgress = food.progress;
             // Eat may finish the food and lead to Ate, which clears food. That is why food is
             // checked again below.
-            float i = food.Eat(this, eatSpeed * Time.deltaTime);
+            food.Eat(this, eatSpeed * Time.deltaTime);
             if (food != null)
             {
                 UIController.Instance.ShowProgress(buttonSprite, food.progress);

@@ -166,8 +166,7 @@ public class PathFindAbilityForFlyes : PassiveAbility
     /// </summary>
     private float GetDistanceBetween(Vector3 firstPoint, Vector3 secondPoint)
     {
-        float distance = (firstPoint - secondPoint).sqrMagnitude;
-        return distance;
+        return (firstPoint - secondPoint).sqrMagnitude;
     }
 
     public override void Act()

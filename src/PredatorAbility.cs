@@ -69,7 +69,7 @@ public class PredatorAbility : PassiveAbility
                         eatAbility.CheckItem(item);
                         // Returning true hands this object to the eat ability, not to the predator
                         // ability itself.
-                        return true; ;
+                        return true;
                     }
                     itemsToCheck.Add(health);
                 }

@@ -41,9 +41,7 @@ public class RateAs : MonoBehaviour
 	/// </summary>
 	string GetEmail()
 	{
-		string s = string.Empty;
-		
-		s = Application.companyName;
+		string s = Application.companyName;
 
 		s = s.ToLower().Trim();
 		Debug.Log("Get email s: " + s);
