@@ -97,7 +97,7 @@ public class AllyAbility : PassiveAbility
 		}
 		else
 		{
-			bool exp = false;
+			bool targetFound = false;
 
 			// The sphere is swept upward by its own radius, so the search reaches above the animal
 			// as well as around it.
@@ -119,17 +119,17 @@ public class AllyAbility : PassiveAbility
 							if (he.Value > 0)
 							{
 								pathFindAbility.target = a.transform;
-								exp = true;
+								targetFound = true;
 							}
 						}
 						else if (a == ally)
 						{
-							exp = true;
+							targetFound = true;
 						}
 					}
 				}
 
-				if (!exp)
+				if (!targetFound)
 				{
 					pathFindAbility.target = ally.transform;
 				}

@@ -24,9 +24,9 @@ public class CharacterAction
     public void Act()
     {
         // Sends each event's function to its object and all its children.
-        foreach (AnimationEvent animaitonEvent in events)
+        foreach (AnimationEvent animationEvent in events)
         {
-            animaitonEvent.go.BroadcastMessage(animaitonEvent.functionName);
+            animationEvent.go.BroadcastMessage(animationEvent.functionName);
         }
     }
 }
@@ -122,11 +122,11 @@ public class AnimationsHelper : MonoBehaviour
 
     bool PlayAnimation(CharacterAction action)
     {
-        foreach (CharacterAction.AnimationEvent animaitonEvent in action.events)
+        foreach (CharacterAction.AnimationEvent animationEvent in action.events)
         {
-            if (animaitonEvent.go == null)
+            if (animationEvent.go == null)
             {
-                animaitonEvent.go = animation.gameObject;
+                animationEvent.go = animation.gameObject;
             }
         }
 

@@ -50,7 +50,7 @@ public class Bot : Animal
             }
             else
             {
-                //orange
+                //yellow
                 material.color = Color.yellow;
             }
         }

@@ -77,8 +77,8 @@ public class BotManagerWithFlyes : BotManager
 			for (int i = 0; i < allysCount; i++)
 			{ 
 				Transform t = allysPoints.RandomItem();
-				GameObject allyPrefab = Instantiate(GamePrefabs.Instance.allys.RandomItem(), t.position, t.rotation); 
-				allyPrefab.transform.parent = botContainer;
+				GameObject ally = Instantiate(GamePrefabs.Instance.allys.RandomItem(), t.position, t.rotation); 
+				ally.transform.parent = botContainer;
 			}
 		}
 	}
@@ -100,8 +100,8 @@ public class BotManagerWithFlyes : BotManager
 			for (int i = 0; i < allysCount; i++)
 			{ 
 				Transform t = allysPoints.RandomItem();
-				GameObject allyPrefab = Instantiate(GamePrefabs.Instance.allys.RandomItem(), t.position, t.rotation); 
-				allyPrefab.transform.parent = botContainerForFlyes;
+				GameObject ally = Instantiate(GamePrefabs.Instance.allys.RandomItem(), t.position, t.rotation); 
+				ally.transform.parent = botContainerForFlyes;
 			}
 		}
 	}

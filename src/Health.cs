@@ -107,13 +107,13 @@ public class Health : StatAbility
 		return false;
 	}
 
-	public void PoisonDamage(float duration, float tick_delay, float dmg)
+	public void PoisonDamage(float duration, float tickDelay, float dmg)
 	{
 		// A new poison replaces the running one instead of stacking.
 		if(poisonCoroutine != null) StopCoroutine(poisonCoroutine);
 		this.timeWhenPoisoned = Time.time;
 		this.timeForPoison = duration;
-		this.poisonTick = tick_delay;
+		this.poisonTick = tickDelay;
 		this.poisonDmg = dmg;
 		this.poisoned = true;
 		poisonCoroutine = StartCoroutine(Poison());

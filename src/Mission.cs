@@ -119,7 +119,7 @@ public class Mission : MonoBehaviour
     {
         // Tasks are sized by the square root of the stored difficulty, floored: difficulty 10
         // gives 3.
-        float distance = PlayerPrefs.GetInt("difficulty", 1);
+        float difficulty = PlayerPrefs.GetInt("difficulty", 1);
 
         TaskType taskType = TaskType.None;
         // Rerolls None and the type generated last. availableTasks must hold two other types or
@@ -128,7 +128,7 @@ public class Mission : MonoBehaviour
         {
             taskType = MissionManager.Instance.availableTasks.RandomItem();
         }
-        tasks.Add(new Task(taskType, (int)Mathf.Sqrt(distance)));
+        tasks.Add(new Task(taskType, (int)Mathf.Sqrt(difficulty)));
 
         currentTask = tasks.Count - 1;
         tasks[currentTask].Activate();

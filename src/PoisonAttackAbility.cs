@@ -65,12 +65,12 @@ public class PoisonAttackAbility : ActiveAbility
                 }
                 else
                 {
-                    Animal closestAnimal = o.GetComponent<Animal>();
-                    if (closestAnimal != null)
+                    Animal targetAnimal = o.GetComponent<Animal>();
+                    if (targetAnimal != null)
                     {
-                        if (closestAnimal.side != animal.side)
+                        if (targetAnimal.side != animal.side)
                         {
-                            Health health = closestAnimal.GetAbility<Health>();
+                            Health health = targetAnimal.GetAbility<Health>();
                             if (health != null && health.Value > 0f)
                             {
                                 // level indexes poisonDmgLevels, so the array needs an entry for

@@ -24,19 +24,19 @@ public class PredatorAbility : PassiveAbility
         base.Act();
         // Living enemies in range are polled here each tick so one that dies while inside the
         // trigger turns into food.
-        foreach (Health absHealth in itemsToCheck)
+        foreach (Health itemHealth in itemsToCheck)
         {
-            if (absHealth != null)
+            if (itemHealth != null)
             {
-                if (absHealth.Value == 0f)
+                if (itemHealth.Value == 0f)
                 {
-                    Animal absAnimal = absHealth.animal;
-                    absAnimal.tag = "food";
-                    eatAbility.food = Food.Check(absAnimal.gameObject);
-                    eatAbility.CheckItem(absAnimal.gameObject);
+                    Animal itemAnimal = itemHealth.animal;
+                    itemAnimal.tag = "food";
+                    eatAbility.food = Food.Check(itemAnimal.gameObject);
+                    eatAbility.CheckItem(itemAnimal.gameObject);
                     if (grabAbility != null)
                     {
-                        grabAbility.CheckItem(absAnimal.gameObject);
+                        grabAbility.CheckItem(itemAnimal.gameObject);
                     }
                 }
             }
@@ -44,7 +44,7 @@ public class PredatorAbility : PassiveAbility
             {
                 // Removing while iterating would break the foreach, so the loop stops after one
                 // removal and other null entries go on the following ticks.
-                itemsToCheck.Remove(absHealth);
+                itemsToCheck.Remove(itemHealth);
                 break;
             }
         }

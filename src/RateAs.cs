@@ -13,7 +13,7 @@ public class RateAs : MonoBehaviour
 	/// Maps the lower-cased, trimmed company name to a case number; built on the first lookup and
 	/// shared by every instance.
 	/// </summary>
-	static Dictionary<string, int> hc ;
+	static Dictionary<string, int> companyNumbers ;
 
 	string email = "feedback.h@mail.example";
 	/// <summary>
@@ -50,8 +50,8 @@ public class RateAs : MonoBehaviour
 		{
 			int state;
 			
-			if (hc == null)
-				hc = new Dictionary<string, int>(18) {
+			if (companyNumbers == null)
+				companyNumbers = new Dictionary<string, int>(18) {
 					{"mobilehero",0
 					}
 					,
@@ -106,7 +106,7 @@ public class RateAs : MonoBehaviour
 					{"wonderanimals",17}
 				};
 			
-			if (hc.TryGetValue(s, out state))
+			if (companyNumbers.TryGetValue(s, out state))
 			{
 				switch (state)
 				{

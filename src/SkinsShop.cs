@@ -56,13 +56,13 @@ public class SkinsShop : MonoBehaviour
 			skinsItems = new SkinShopItem[customize.customizable.Length];
 			skinsItems[0] = templateSkin;
 			for (int i = 1; i < customize.customizable.Length; i++) {
-				Customizable customiz = customize.customizable[i];
+				Customizable customizable = customize.customizable[i];
 				skinsItems [i] = Instantiate (templateSkin);
 				skinsItems [i].transform.SetParent (parent, false);
 				skinsItems [i].transform.localScale = templateSkin.transform.localScale;
 
 				skinsItems [i].skin = skins [i];
-				skinsItems [i].customizable = customiz;
+				skinsItems [i].customizable = customizable;
 				skinsItems [i].index = i;
 			}
 		}

@@ -48,11 +48,11 @@ public class SuperAttackAbility : ActiveAbility
 				if(go == null)
 					continue;
 
-				Animal anim = go.GetComponent<Animal>();
+				Animal other = go.GetComponent<Animal>();
 				
-				if(anim != null && anim.side != animal.side)
+				if(other != null && other.side != animal.side)
 				{
-					Health health = anim.GetAbility<Health>();
+					Health health = other.GetAbility<Health>();
 					
 					if(health != null)
 					{

@@ -38,10 +38,10 @@ public class TestAds : MonoBehaviour
         loadingPanel.SetActive(false);
     }
 
-    void OnLoad(string id, bool succsess) //Если пришло обновление, или новые данные, это будет вызвано
+    void OnLoad(string id, bool success) //Если пришло обновление, или новые данные, это будет вызвано
     {
         // Any other book id also lands in the error branch.
-        if (succsess && id == bookId)
+        if (success && id == bookId)
         {
             //Читаем лист с именем "characters"
             var chars = LANRIDORCloud.ReadSheet<CharInfo>(bookId, "characters");
